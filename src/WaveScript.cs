@@ -67,17 +67,17 @@ public class WaveScript : MonoBehaviour {
         }
         Mesh newMesh = new Mesh();
         newMesh.vertices = vertices;
-        // uv is read back as a copy, so these per-vertex writes do not reach the mesh.
-        newMesh.uv = new Vector2[vertices.Length];
+        Vector2[] uv = new Vector2[vertices.Length];
         newMesh.RecalculateBounds();
         Bounds boundaries = newMesh.bounds;
         for (int i = 0; i < vertices.Length; i++)
         {
             Vector3 normal = vertices[i];
             normal.Normalize();
-            newMesh.uv[i].x = normal.x / boundaries.extents.x;
-            newMesh.uv[i].y = normal.z / boundaries.extents.z;
+            uv[i].x = normal.x / boundaries.extents.x;
+            uv[i].y = normal.z / boundaries.extents.z;
         }
+        newMesh.uv = uv;
         newMesh.triangles = triangles;
         // The mesh is assigned before normals are recalculated.
         GetComponent<MeshFilter>().mesh = newMesh;
