@@ -50,8 +50,7 @@ namespace UnityEngine
         // Equal when closer than the engine's tolerance.
         public static bool operator ==(Vector3 a, Vector3 b)
         {
-            Vector3 difference = a - b;
-            return difference.x * difference.x + difference.y * difference.y + difference.z * difference.z < 1e-10f;
+            return Distance(a, b) < 1e-5f;
         }
 
         public static bool operator !=(Vector3 a, Vector3 b)
