@@ -52,7 +52,11 @@ public class CameraScript : MonoBehaviour
                 }
             }
         }
-        // With an empty Players list this divides by zero.
+        // With no players there is no middle to follow, so the camera stays where it is.
+        if (Players.Count == 0)
+        {
+            return;
+        }
         MiddlePoint /= Players.Count;
 
         // The camera looks at the midpoint before offsetting, so it aims at the group rather than

@@ -204,9 +204,9 @@ public class WaveScript : MonoBehaviour {
                         }
                         for (int i = 0; i < VertArray[newAffectedVerts[j]].nb.Count; i++)
                         {
-                            // Only idle neighbours are seeded, so each vertex joins a wave once
-                            // until its force runs out.
-                            if (VertArray[VertArray[newAffectedVerts[j]].nb[i]].RemainingForce == 0)
+                            // Only idle neighbours that are in no wave yet are seeded, so each
+                            // vertex joins a wave once.
+                            if (VertArray[VertArray[newAffectedVerts[j]].nb[i]].RemainingForce == 0 && AffectedVerts.Contains(VertArray[newAffectedVerts[j]].nb[i]) == false)
                             {
                                 VertArray[VertArray[newAffectedVerts[j]].nb[i]].RemainingForce = InitialForce;
                                 AffectedVerts.Add(VertArray[newAffectedVerts[j]].nb[i]);
@@ -226,14 +226,10 @@ public class WaveScript : MonoBehaviour {
                 }
                 mesh.RecalculateNormals();
                 shockwaveDistance--;
-                // Finished vertices leave the list only after the distance budget runs out, so
-                // they stay tracked during the spread.
-                if (shockwaveDistance < 0)
+                // Finished vertices leave the list as soon as they settle.
+                for (int i = 0; i < ToBeRemoved.Count; i++)
                 {
-                    for (int i = 0; i < ToBeRemoved.Count; i++)
-                    {
-                        AffectedVerts.Remove(ToBeRemoved[i]);
-                    }
+                    AffectedVerts.Remove(ToBeRemoved[i]);
                 }
             }
         }

@@ -80,12 +80,23 @@ public class ArenaTests : SceneTest
         wave.CreateWave(new Vector3(0.1f, 0, 0.2f));
         Assert.Equal(centre, wave.AffectedVerts.Single());
         float highest = 0;
+        Vector3[] previous = rest;
+        int[] dips = new int[rest.Length];
         for (int frame = 0; frame < 100; frame++)
         {
             Host.Frame();
-            highest = System.Math.Max(highest, mesh.vertices.Max(vertex => vertex.y));
+            Vector3[] heights = mesh.vertices;
+            highest = System.Math.Max(highest, heights.Max(vertex => vertex.y));
+            // The impact stays flat, and each vertex sinks below its rest height once, as it settles.
+            Assert.True(heights[centre].y <= 0);
+            for (int i = 0; i < rest.Length; i++)
+            {
+                dips[i] += heights[i].y < 0 && previous[i].y >= 0 ? 1 : 0;
+            }
+            previous = heights;
         }
         Assert.True(highest > 0);
+        Assert.All(dips, count => Assert.True(count <= 1));
         Assert.All(mesh.vertices, vertex => Assert.Equal(0, vertex.y));
     }
 
