@@ -29,10 +29,9 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             CameraObject.GetComponent<CameraScript>().Players = new List<GameObject>();
 
             SpawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
-            string[] temp = Input.GetJoystickNames();
             // One player per connected gamepad name; this count also sizes the loops in Update, so
             // it must match Players.
-            PlayerAmount = temp.Length;
+            PlayerAmount = Input.GetJoystickNames().Length;
             if (GamemModeStart.Count != 0)
             {
                 for (int i = 0; i < GamemModeStart.Count; i++)
