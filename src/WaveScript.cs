@@ -245,7 +245,7 @@ public class WaveScript : MonoBehaviour {
     }
     public void CreateWave(Vector3 StartPosition)
     {
-        float FarthestDist = Mathf.Infinity;
+        float NearestDist = Mathf.Infinity;
         int startPoint = 0;
 
         Mesh mesh = GetComponent<MeshFilter>().mesh;
@@ -253,9 +253,9 @@ public class WaveScript : MonoBehaviour {
         {
             // Picks the vertex nearest to StartPosition using the object position plus the local
             // vertex position, ignoring rotation and scale.
-            if (FarthestDist > Vector3.Distance(StartPosition, this.transform.position + mesh.vertices[j]))
+            if (NearestDist > Vector3.Distance(StartPosition, this.transform.position + mesh.vertices[j]))
             {
-                FarthestDist = Vector3.Distance(StartPosition, this.transform.position + mesh.vertices[j]);
+                NearestDist = Vector3.Distance(StartPosition, this.transform.position + mesh.vertices[j]);
                 startPoint = j;
             }
         }
