@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1 and 8 to 12: the menu, the shockwave floor, the hoops and the pick-up.
+// Tests of the menu, the shockwave floor, the hoops and the pick-up.
 public class ArenaTests : SceneTest
 {
     static MainMenu Menu(float sliderValue)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
 using Xunit;
 
-// Jobs 2 to 7, in the lobby that the example builds as the engine would load it.
+// Tests in the lobby that the example builds, as the engine would load it.
 public class LobbyTests : SceneTest
 {
     [Fact]
